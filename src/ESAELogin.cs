@@ -1,0 +1,165 @@
+using System;
+using BelriVel.EInterfaces;
+namespace BelriVel.ETools
+{
+    /// <summary>
+    /// This is the implementation of the login object.  It communicates
+    /// with the parent ESessionMgr object.  Note: this is an object
+    /// you instantiate and your client becomes the 'parent'.
+    /// This object's unmanaged implementation class name is ESessionMgr.
+    /// </summary>
+    public partial class ESAELogin : IELogin, IDisposable
+    {
+
+        #region Private data properties
+
+        protected unsafe ESessionMgr* m_Mgr; //!< C++ object to control a login
+
+        protected unsafe EUser* m_User; //!< Login personality
+
+        protected unsafe ELicensee* m_Licensee; //!< Licensee base object
+
+        #endregion
+
+
+
+        #region Constructor
+
+        /// <summary>
+        /// Construction for licensee login object.
+        /// </summary>
+        public unsafe ESAELogin()
+        {
+            this.m_Mgr = null;
+            this.m_User = null;
+            this.m_Licensee = null;
+        }
+
+        #endregion
+
+
+        #region Methods
+
+        /// <summary>
+        /// Releases the unmanaged session manager
+        /// </summary>
+        private unsafe void ReleaseManager()
+        {
+            if (this.m_Mgr != null)
+            {
+                ESessionMgr *n = this.m_Mgr;
+                ESessionMgr *ptr = n;
+                InteropSys.ESessionMgr_Destroy(ptr);
+
+                // Destroy runs before delete so the native object can tear down its state while
+                // its memory is still valid; the order must not be reversed.
+                InteropSys.delete((void *)ptr);
+                // Clearing the pointer makes a second Dispose a no-op instead of a double free.
+                this.m_Mgr = null;
+            }
+        }
+
+        /// <summary>
+        /// Initialize object
+        /// </summary>
+        /// <returns>False on error</returns>
+        public unsafe virtual bool Initialize()
+        {
+            ESessionMgr *ptr;
+
+            if (this.m_Mgr == null)
+            {
+                // The native object is allocated here with a fixed size of 240 bytes and then
+                // constructed in place, so this size must cover the native class.
+                ESessionMgr *ptr2 = (ESessionMgr *)InteropSys.@new(240U);
+                try
+                {
+                    if (ptr2 != null)
+                        ptr = InteropSys.ESessionMgr_new(ptr2);
+                    else
+                        ptr = null;
+
+                }
+                catch
+                {
+                    // If the native constructor throws, the raw allocation is freed here so it
+                    // does not leak, and the exception still reaches the caller.
+                    InteropSys.delete(ptr2);
+                    throw;
+                }
+                this.m_Mgr = ptr;
+
+                // Initialize reports success only when the native call returns zero.
+                return InteropSys.ESessionMgr_Initialize(ptr) == 0;
+            }
+            // A repeat call leaves the existing manager alone and reports success.
+            return true;
+        }
+
+        /// <summary>
+        /// Simple integrated login check
+        /// </summary>
+        /// <returns>True if the login is integrated</returns>
+        public unsafe virtual bool IsLoginIntegrated()
+        {
+            // Call Initialize first; before that the manager pointer is null.
+            return InteropSys.ESessionMgr_IsLoginIntegrated(this.m_Mgr);
+        }
+
+        /// <summary>
+        /// Licensee found
+        /// </summary>
+        /// <returns></returns>
+        public unsafe virtual bool HasLicensee()
+        {
+            if (this.m_Licensee == null)
+                return false;
+
+            return true;
+        }
+
+        /// <summary>
+        /// Licensee data struct
+        /// </summary>
+        /// <returns></returns>
+        public unsafe virtual ESAEConnParams GetESysConnParams()
+        {
+            ESAEConnParams eSAEConnParam = new ESAEConnParams();
+
+            if (this.HasLicensee())
+            {
+                // The connection parameters are read from a fixed offset of 32 bytes into the
+                // native licensee object; that offset must match the native layout. Without a
+                // licensee the caller gets default parameters.
+                Setup(eSAEConnParam, (EConnParams*)((long) this.m_Licensee + 32L));
+            }
+            return eSAEConnParam;
+        }
+
+        /// <summary>
+        /// Private data for ESysSessionMgr
+        /// </summary>
+        /// <returns></returns>
+        public unsafe virtual void* GetPrivateData()
+        {
+            return (void *)this.m_User;
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            // Only an explicit Dispose frees the native manager; no finalizer is shown here.
+            if (disposing)
+                this.ReleaseManager();
+        }
+
+        #endregion
+
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+    }
+}
