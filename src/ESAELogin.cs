@@ -56,6 +56,8 @@ namespace BelriVel.ETools
                 InteropSys.delete((void *)ptr);
                 // Clearing the pointer makes a second Dispose a no-op instead of a double free.
                 this.m_Mgr = null;
+                this.m_User = null;
+                this.m_Licensee = null;
             }
         }
 
@@ -90,7 +92,13 @@ namespace BelriVel.ETools
                 this.m_Mgr = ptr;
 
                 // Initialize reports success only when the native call returns zero.
-                return InteropSys.ESessionMgr_Initialize(ptr) == 0;
+                if (InteropSys.ESessionMgr_Initialize(ptr) != 0)
+                    return false;
+
+                // The user and licensee are the manager's; an empty licensee name means none.
+                this.m_User = &ptr->User;
+                this.m_Licensee = ptr->Licensee.Name[0] != 0 ? &ptr->Licensee : null;
+                return true;
             }
             // A repeat call leaves the existing manager alone and reports success.
             return true;
@@ -134,6 +142,15 @@ namespace BelriVel.ETools
                 Setup(eSAEConnParam, (EConnParams*)((long) this.m_Licensee + 32L));
             }
             return eSAEConnParam;
+        }
+
+        /// <summary>
+        /// Copies the native connection parameters into connParams
+        /// </summary>
+        protected static unsafe void Setup(ESAEConnParams connParams, EConnParams* native)
+        {
+            connParams.Server = new string(native->Server);
+            connParams.Database = new string(native->Database);
         }
 
         /// <summary>
