@@ -91,9 +91,13 @@ namespace BelriVel.ETools
                 }
                 this.m_Mgr = ptr;
 
-                // Initialize reports success only when the native call returns zero.
+                // Initialize reports success only when the native call returns zero; a failed
+                // manager is released so that a retry initializes a new one.
                 if (InteropSys.ESessionMgr_Initialize(ptr) != 0)
+                {
+                    this.ReleaseManager();
                     return false;
+                }
 
                 // The user and licensee are the manager's; an empty licensee name means none.
                 this.m_User = &ptr->User;

@@ -47,6 +47,7 @@ namespace BelriVel.ETools.Tests
         {
             using ESAELogin login = Login(new string('u', 32), null, null, null);
             Assert.False(login.Initialize());
+            Assert.False(login.Initialize());
         }
     }
 }
