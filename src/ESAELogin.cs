@@ -47,13 +47,12 @@ namespace BelriVel.ETools
         {
             if (this.m_Mgr != null)
             {
-                ESessionMgr *n = this.m_Mgr;
-                ESessionMgr *ptr = n;
+                ESessionMgr *ptr = this.m_Mgr;
                 InteropSys.ESessionMgr_Destroy(ptr);
 
                 // Destroy runs before delete so the native object can tear down its state while
                 // its memory is still valid; the order must not be reversed.
-                InteropSys.delete((void *)ptr);
+                InteropSys.delete(ptr);
                 // Clearing the pointer makes a second Dispose a no-op instead of a double free.
                 this.m_Mgr = null;
                 this.m_User = null;
@@ -143,7 +142,7 @@ namespace BelriVel.ETools
                 // The connection parameters are read from a fixed offset of 32 bytes into the
                 // native licensee object; that offset must match the native layout. Without a
                 // licensee the caller gets default parameters.
-                Setup(eSAEConnParam, (EConnParams*)((long) this.m_Licensee + 32L));
+                Setup(eSAEConnParam, &this.m_Licensee->ConnParams);
             }
             return eSAEConnParam;
         }
@@ -163,7 +162,7 @@ namespace BelriVel.ETools
         /// <returns></returns>
         public unsafe virtual void* GetPrivateData()
         {
-            return (void *)this.m_User;
+            return this.m_User;
         }
 
         protected virtual void Dispose(bool disposing)
