@@ -72,11 +72,11 @@ namespace BelriVel.ETools
             {
                 // The native object is allocated here with a fixed size of 240 bytes and then
                 // constructed in place, so this size must cover the native class.
-                ESessionMgr *ptr2 = (ESessionMgr *)InteropSys.@new(240U);
+                ESessionMgr *memory = (ESessionMgr *)InteropSys.@new(240U);
                 try
                 {
-                    if (ptr2 != null)
-                        ptr = InteropSys.ESessionMgr_new(ptr2);
+                    if (memory != null)
+                        ptr = InteropSys.ESessionMgr_new(memory);
                     else
                         ptr = null;
 
@@ -85,7 +85,7 @@ namespace BelriVel.ETools
                 {
                     // If the native constructor throws, the raw allocation is freed here so it
                     // does not leak, and the exception still reaches the caller.
-                    InteropSys.delete(ptr2);
+                    InteropSys.delete(memory);
                     throw;
                 }
                 this.m_Mgr = ptr;
@@ -135,16 +135,16 @@ namespace BelriVel.ETools
         /// <returns></returns>
         public unsafe virtual ESAEConnParams GetESysConnParams()
         {
-            ESAEConnParams eSAEConnParam = new ESAEConnParams();
+            ESAEConnParams connParams = new ESAEConnParams();
 
             if (this.HasLicensee())
             {
                 // The connection parameters are read from a fixed offset of 32 bytes into the
                 // native licensee object; that offset must match the native layout. Without a
                 // licensee the caller gets default parameters.
-                Setup(eSAEConnParam, &this.m_Licensee->ConnParams);
+                Setup(connParams, &this.m_Licensee->ConnParams);
             }
-            return eSAEConnParam;
+            return connParams;
         }
 
         /// <summary>
